@@ -185,7 +185,7 @@ namespace cfgNetIf
                     {
                         cfgMap[newProps.Name] = newProps;
                     }
-                    string tmpPath = Path.GetDirectoryName(aSrcFilePath) + @"\cfgNetIfData.txt";
+                    string tmpPath = Path.Combine(Path.GetDirectoryName(aSrcFilePath), "cfgNetIfData.txt");
                     WriteNetPropsToFile(tmpPath, cfgMap);
 
                     retVal = SetCfgToSiteData(cfgMap, aDstFilePath);
