@@ -121,9 +121,7 @@ Ethernet adapter Ethernet 5:
         [Fact]
         public void ConfigureSetsEachUncommentedNic()
         {
-            var (code, output) = RunCfgNetIf(Write("site.dat", SiteData));
-
-            Assert.Equal(1, code);
+            Assert.Equal(1, RunCfgNetIf(Write("site.dat", SiteData)).code);
             Assert.Equal("static 192.168.1.10 255.255.255.0 192.168.1.1", Recorded("Local Area Connection"));
             Assert.Equal("dhcp", Recorded("Local Area Connection 2"));
             Assert.Equal("static 10.3.0.5", Recorded("Local Area Connection 3"));
