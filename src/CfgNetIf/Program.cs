@@ -330,7 +330,7 @@ namespace cfgNetIf
                     if (aCfgMap[key].DnsServerList.Count > 0)
                     {
                         siteDataBuf = Regex.Replace(siteDataBuf, @"\$" + id + @"DnsServerList[^\n\r\f]+",
-                            "$" + id + "DnsServerList = " + string.Join(", ", aCfgMap[key].DnsServerList.ToArray()));
+                            "$" + id + "DnsServerList = " + string.Join(", ", aCfgMap[key].DnsServerList));
                     }
                 }
             }
@@ -532,7 +532,7 @@ namespace cfgNetIf
                 Ipv4Address = "";
                 SubnetMask = "";
                 DefaultGateway = "";
-                DnsServerList = new List<string>(); ;
+                DnsServerList = new List<string>();
             }
         }
 
