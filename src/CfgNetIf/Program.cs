@@ -394,45 +394,45 @@ namespace cfgNetIf
                 {
                     curProps = new NetAdaptorProps();
 
-                    foreach (string usLine in srcLines)
+                    foreach (string srcLine in srcLines)
                     {
                         regEx = @"^\$" + id + @"IfName\s*=\s*([^\n\r\f]+)";
-                        if ((m = Regex.Match(usLine, regEx)).Success)
+                        if ((m = Regex.Match(srcLine, regEx)).Success)
                         {
                             curProps.Name = m.Groups[1].Value;
                         }
                         else
                         {
                             regEx = @"^\$" + id + @"DHCP\s*=\s*([^\n\r\f]+)";
-                            if ((m = Regex.Match(usLine, regEx)).Success)
+                            if ((m = Regex.Match(srcLine, regEx)).Success)
                             {
                                 curProps.DhcpEnabled = m.Groups[1].Value;
                             }
                             else
                             {
                                 regEx = @"^\$" + id + @"IpAddress\s*=\s*([^\n\r\f]+)";
-                                if ((m = Regex.Match(usLine, regEx)).Success)
+                                if ((m = Regex.Match(srcLine, regEx)).Success)
                                 {
                                     curProps.Ipv4Address = m.Groups[1].Value;
                                 }
                                 else
                                 {
                                     regEx = @"^\$" + id + @"SubNetMask\s*=\s*([^\n\r\f]+)";
-                                    if ((m = Regex.Match(usLine, regEx)).Success)
+                                    if ((m = Regex.Match(srcLine, regEx)).Success)
                                     {
                                         curProps.SubnetMask = m.Groups[1].Value;
                                     }
                                     else
                                     {
                                         regEx = @"^\$" + id + @"DefaultGateway\s*=\s*([^\n\r\f]+)";
-                                        if ((m = Regex.Match(usLine, regEx)).Success)
+                                        if ((m = Regex.Match(srcLine, regEx)).Success)
                                         {
                                             curProps.DefaultGateway = m.Groups[1].Value;
                                         }
                                         else
                                         {
                                             regEx = @"^\$" + id + @"DnsServerList\s*=\s*([^\n\r\f]+)";
-                                            if ((m = Regex.Match(usLine, regEx)).Success)
+                                            if ((m = Regex.Match(srcLine, regEx)).Success)
                                             {
                                                 curProps.DnsServerList.Add(m.Groups[1].Value);
                                             }
